@@ -23,10 +23,10 @@ namespace AppRegC
             // invalid-parameters message and exit code -1.
             if (args.Length == 2)
             {
-                string str = DSCryptography.Decrypt(args[1]);
-                if (!string.IsNullOrEmpty(str))
+                string json = DSCryptography.Decrypt(args[1]);
+                if (!string.IsNullOrEmpty(json))
                 {
-                    InstallData data = JsonConvert.DeserializeObject<InstallData>(str);
+                    InstallData data = JsonConvert.DeserializeObject<InstallData>(json);
                     if (data != null)
                     {
                         if (string.IsNullOrEmpty(data.DeviceAddress))
