@@ -88,17 +88,17 @@ namespace AppRegC
         private static InstallResult Install(InstallData data)
         {
             CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
-            var originalToken = cancellationTokenSource.Token;
+            CancellationToken token = cancellationTokenSource.Token;
             Device device = new Device(data.DeviceAddress, data.Vendor);
             // This default is returned whenever an exception or cancellation escapes the try
             // block, so the caller still gets a failed result with a message.
             InstallResult result = new InstallResult(false, "Nieznany błąd");
             try
             {               
-                originalToken.ThrowIfCancellationRequested();
+                token.ThrowIfCancellationRequested();
                 // The device must answer the ping, given 3 as its retry or attempt argument,
                 // before any installer work starts; otherwise the address is reported back.
-                if (!new AsyncPing(originalToken).Ping(device.Address, 3))
+                if (!new AsyncPing(token).Ping(device.Address, 3))
                     return new InstallResult(false, "Nie udało się połączyć z urządzeniem: " + device.Address);
 
                 Installer installer = new Installer(device, InstallationData);
