@@ -83,7 +83,7 @@ namespace AppRegC
         }
 
         /// <summary>
-        /// Instal application on device
+        /// Install application on device
         /// </summary>
         private static InstallResult Install(InstallData data)
         {
